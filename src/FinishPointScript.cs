@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Finish positions indexed by finishing place, first place at index 0.
+/// </summary>
+public class FinishPointScript : MonoBehaviour
+{
+    public Transform[] endPoints;
+}
