@@ -161,6 +161,12 @@ public class CarPositionStatus : MonoBehaviour
             jumpNow = true;
         }
 
+        if (other.gameObject.CompareTag("StartDriftZone"))
+        {
+            isInDriftZone = true;
+            OnEnteringDriftZone(other.transform);
+        }
+
         if (other.gameObject.CompareTag("JumpEnd"))
         {
             jumpNow = false;
@@ -230,6 +236,12 @@ public class CarPositionStatus : MonoBehaviour
         if (other.gameObject.CompareTag("trap"))
         {
             inTrapZone = false;
+        }
+
+        if (other.gameObject.CompareTag("StartDriftZone"))
+        {
+            isInDriftZone = false;
+            OnExitingDriftZone();
         }
     }
 }

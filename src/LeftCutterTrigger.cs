@@ -1,6 +1,6 @@
 using UnityEngine;
 
-using TweenController;
+using static TweenController;
 
 public class LeftCutterTrigger : MonoBehaviour{
 

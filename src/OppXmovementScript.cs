@@ -4,7 +4,7 @@ using System;
 
 using UnityEngine;
 
-using TweenController;
+using static TweenController;
 
 /// <summary>
 /// Pushes an opponent sideways in its local X to keep clear of nearby race cars, and holds it
@@ -132,7 +132,7 @@ public class OppXmovementScript : MonoBehaviour{
 
 			}
 
-			if(oppCar.finalPath == TweenController.TweenController.instance.waypoints){
+			if(oppCar.finalPath == TweenController.instance.waypoints){
 				if(pathDiff<15f){
 					// Close to the player the extra offset shrinks with distance: at 3 units it is
 					// 5 - 1 = 4, and at 12 units it is 1.

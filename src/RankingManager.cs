@@ -6,7 +6,7 @@ using System.Collections.Generic;
 
 using UnityEngine;
 
-using TweenController;
+using static TweenController;
 
 /// <summary>
 /// Ranks every race car by path progress each frame and reports finishers to the finish board once
@@ -39,20 +39,20 @@ public class RankingManager : MonoBehaviour{
 	IEnumerator Start(){
 		// Capacity allows for every opponent plus the player; the list stays empty for half a
 		// second, so users must cope with an empty list.
-		raceCars = new List<RaceCarRank>(TweenController.TweenController.instance.oppCars.Length + 2);
+		raceCars = new List<RaceCarRank>(TweenController.instance.oppCars.Length + 2);
 		yield return new WaitForSeconds(0.5f);
-		for(int i=0 ;i < TweenController.TweenController.instance.oppCars.Length;i++){
-			raceCars.Add(new RaceCarRank(TweenController.TweenController.instance.oppCars[i]));
+		for(int i=0 ;i < TweenController.instance.oppCars.Length;i++){
+			raceCars.Add(new RaceCarRank(TweenController.instance.oppCars[i]));
 		}	
 		// The player is always added last, and OppXmovementScript relies on this by looping to
 		// Count-1.
-		raceCars.Add(new RaceCarRank(TweenController.TweenController.instance.playerCar));
+		raceCars.Add(new RaceCarRank(TweenController.instance.playerCar));
 		postedPlayerTime = false;
 		finishLineReached = false;
 	}
 
 	void Update (){ 
-		if(TweenController.TweenController.instance.race){
+		if(TweenController.instance.race){
 			for(int i=0 ;i<raceCars.Count;i++){
 				raceCars[i].raceCar.carRank = 1;
 				for(int k=0 ;k<raceCars.Count;k++){

@@ -6,7 +6,7 @@ using UnityEngine;
 
 using UnityEngine.UI;
 
-using TweenController;
+using static TweenController;
 
 public class SlowMotion : MonoBehaviour{
 

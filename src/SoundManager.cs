@@ -106,8 +106,9 @@ public class SoundManager : MonoBehaviour {
 		soundFx = gameObject.AddComponent<AudioSource> ();
 		soundFx.volume = 1;
 
-		// isMusicOff and isSoundOff are static and start false; nothing shown reads the saved
-		// prefs, so both always begin on after a launch.
+		// The saved settings come back on each launch.
+		isMusicOff = PlayerPrefs.GetInt (MUSIC_PREF_KEY, MUSIC_ON) == MUSIC_OFF;
+		isSoundOff = PlayerPrefs.GetInt (SOUND_PREF_KEY, SOUND_ON) == SOUND_OFF;
 		if (IsMusicOff())
 		{
 			musicAudio.volume = 0;

@@ -6,7 +6,7 @@ using UnityEngine;
 
 using UnityEngine.UI;
 
-using TweenController;
+using static TweenController;
 
 /// <summary>
 /// Drives the time bar: it drains with the player's path progress and refills from drift bonuses.
@@ -60,14 +60,14 @@ public class TimeBarController : MonoBehaviour{
 
 		// Scales the bonus speed for tracks that finish before the path end, where
 		// finishPercentage < 1.
-		finPercentEqualiser = (1f - TweenController.TweenController.instance.finishPercentage);
+		finPercentEqualiser = (1f - TweenController.instance.finishPercentage);
 
 		driftPercentageExcess =0;
 		driftTimeCounter =0;
 		currentDriftingBonus = 0;
 		completedDriftsPoints = 0;
 
-		timerSpeed = 0.0001f*(TweenController.TweenController.instance.playerCar.carSpeed+TweenController.TweenController.instance.playerCar.carSpeed*finPercentEqualiser);
+		timerSpeed = 0.0001f*(TweenController.instance.playerCar.carSpeed+TweenController.instance.playerCar.carSpeed*finPercentEqualiser);
 	}
 
 	void LateUpdate(){
@@ -77,14 +77,14 @@ public class TimeBarController : MonoBehaviour{
 	void FixedUpdate(){
 		
 
-		if(TweenController.TweenController.instance.race){
+		if(TweenController.instance.race){
 
-			float currentTime = time_decrementer*(TweenController.TweenController.instance.playerCar.pathPercentage /TweenController.TweenController.instance.finishPercentage);
+			float currentTime = time_decrementer*(TweenController.instance.playerCar.pathPercentage /TweenController.instance.finishPercentage);
 
 			// Fill is 1 minus the drained share plus all bonuses, floored at 0 and not capped at
 			// 1.
 			fillValue = (1f - currentTime) + currentDriftingBonus + completedDriftsPoints >0 ? (1f - currentTime)  + currentDriftingBonus + completedDriftsPoints : 0;
-			if(TweenController.TweenController.instance.playerDrifting){
+			if(TweenController.instance.playerDrifting){
 				// The bonus builds by a fixed step per physics tick while drifting, up to
 				// time_incrementer.
 				currentDriftingBonus = currentDriftingBonus < time_incrementer ? currentDriftingBonus + timerSpeed : currentDriftingBonus ;
@@ -99,7 +99,7 @@ public class TimeBarController : MonoBehaviour{
 		driftTimeCounter = 0;
 		// A drift scoring at least 75% of the difficulty value keeps its full bonus; a weaker
 		// drift keeps half.
-		if((percentage/100f) >= TweenController.TweenController.instance.difficulty * 0.75f){
+		if((percentage/100f) >= TweenController.instance.difficulty * 0.75f){
 			completedDriftsPoints += currentDriftingBonus;
 		}
 		else{

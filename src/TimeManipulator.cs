@@ -6,7 +6,7 @@ using UnityEngine;
 
 using UnityEngine.UI;
 
-using TweenController;
+using static TweenController;
 
 /// <summary>
 /// Speeds time up between drift zones, peaking midway, and returns to normal near each zone entry.
@@ -32,24 +32,24 @@ public class TimeManipulator : MonoBehaviour{
 		entryIndex = 0;
 		timeScale = 1;
 		curDistance = 0f;
-		disToNextEntry = Vector3.Distance (TweenController.TweenController.instance.playerCar.car.transform.position, driftEntries[entryIndex].position);
+		disToNextEntry = Vector3.Distance (TweenController.instance.playerCar.car.transform.position, driftEntries[entryIndex].position);
 		percentDisLeft = 0;
 
 		changeTimeScale =false;
 
-		TweenController.TweenController.instance.playerCar.carPos.OnExitingDriftZone += driftZoneExit;
+		TweenController.instance.playerCar.carPos.OnExitingDriftZone += driftZoneExit;
 		
 	}
 
 	void Update(){
 
-		if(TweenController.TweenController.instance.race){
-			if(TweenController.TweenController.instance.driftHelpEnabled){
+		if(TweenController.instance.race){
+			if(TweenController.instance.driftHelpEnabled){
 				return;
 			}
 
 			if(entryIndex <driftEntries.Length){
-				curDistance = Vector3.Distance (TweenController.TweenController.instance.playerCar.car.transform.position, driftEntries[entryIndex].position);
+				curDistance = Vector3.Distance (TweenController.instance.playerCar.car.transform.position, driftEntries[entryIndex].position);
 				percentDisLeft = curDistance/disToNextEntry;
 
 				// Within 5 units of an entry, normal speed holds until the next zone exit
@@ -88,13 +88,13 @@ public class TimeManipulator : MonoBehaviour{
 	void driftZoneExit(){
 		entryIndex ++;
 		if(entryIndex <driftEntries.Length){
-			disToNextEntry = Vector3.Distance (TweenController.TweenController.instance.playerCar.car.transform.position, driftEntries[entryIndex].position);
+			disToNextEntry = Vector3.Distance (TweenController.instance.playerCar.car.transform.position, driftEntries[entryIndex].position);
 			changeTimeScale = true;
 		}
 	}
 
 	void OnDestroy(){
-		TweenController.TweenController.instance.playerCar.carPos.OnExitingDriftZone -= driftZoneExit;
+		TweenController.instance.playerCar.carPos.OnExitingDriftZone -= driftZoneExit;
 	}
 
 }

@@ -42,9 +42,8 @@ public class Trap3_Script : MonoBehaviour {
 		}
 		trapCrossedTrigger.trapCrossed += statusRef.trapCossed;
 
-        // Open lies moveDistance below shut here, while the light thresholds below test in the
-        // other direction.
-        openPoint = shutPoint - movingPart.moveDistance;
+        // Open lies moveDistance above shut, as the light thresholds below test.
+        openPoint = shutPoint + movingPart.moveDistance;
 
     }
    

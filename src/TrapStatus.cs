@@ -42,11 +42,10 @@ public class TrapStatus : MonoBehaviour {
 	}
 
 	public void trapCossed(){
-		trapCrossFlag = true;
-		// Crossing while yellow counts as a near miss, but trapCrossFlag is set first, so
-		// nearMissTriggered returns without effect.
+		// Crossing while yellow counts as a near miss, checked before the crossing flag is set.
 		if (currentTrapStage == trapStage.YELLOW)
 			nearMissTriggered ();
+		trapCrossFlag = true;
 		
 		if (perfect) {
 			popPerfect ();

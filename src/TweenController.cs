@@ -369,7 +369,7 @@ public class TweenController : MonoBehaviour
 		}
 		iTween.RotateTo(oppCar.carBody.body_FrontPivot.gameObject, iTween.Hash("x", 0f, "delay", 0.3f, "easetype", iTween.EaseType.easeOutExpo, "islocal", true, "space", Space.Self, "time", 0.7f, "name", "rotateToNormal" + oppCar.carBody.gameObject.name));
 	}
-	public void stopOppMovement(OppCar oppCar, bool instanStop)
+	public void stopOppMovement(OppCar oppCar, bool instanStop = false)
 	{
 		if(!oppCar.carPos.isRunning)		return;
 		oppCar.carPos.isRunning = false;
