@@ -1,0 +1,23 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+public class LevelManagerTests : Harness {
+	int PlayingLevel (int loopCount) {
+		PlayerPrefs.SetInt ("loopCount", loopCount);
+		SceneManager.AddToBuildList ("Level12", () => new GameObject ("LevelManager").AddComponent<LevelManager> ());
+		SceneManager.LoadScene ("Level12");
+		Engine.Frame ();
+		return LevelManager.instance.playingLevelNum;
+	}
+
+	[Fact]
+	public void LevelNumberComesFromTheSceneName () {
+		Assert.Equal (12, PlayingLevel (0));
+	}
+
+	[Fact]
+	public void EachCompletedLoopAddsFifty () {
+		Assert.Equal (112, PlayingLevel (2));
+	}
+}
