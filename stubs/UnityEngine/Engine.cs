@@ -55,11 +55,9 @@ namespace UnityEngine {
 		}
 
 		public static void Reset () {
-			foreach (GameObject go in objects) {
-				go.destroyed = true;
-				foreach (Component c in go.components)
-					c.destroyed = true;
-			}
+			foreach (GameObject go in objects.ToArray ())
+				if (go.transform.parent == null)
+					DestroyNow (go);
 			objects.Clear ();
 			scripts.Clear ();
 			coroutines.Clear ();

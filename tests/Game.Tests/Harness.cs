@@ -1,30 +1,48 @@
 using System;
 using System.IO;
+using System.Reflection;
+using System.Runtime.CompilerServices;
 using UnityEngine;
 using Xunit;
 
 [assembly: CollectionBehavior (DisableTestParallelization = true)]
 
-// Fresh engine, own PlayerPrefs file and captured output for each test.
+// Each test is a fresh launch: an empty engine, the game's static state as a new process has it,
+// its own PlayerPrefs file, repeatable random numbers and captured output.
 public abstract class Harness : IDisposable {
 	protected readonly StringWriter output = new StringWriter ();
 	readonly TextWriter console = Console.Out;
 	protected readonly string prefsFile = Path.Combine (Path.GetTempPath (), "prefs-" + Guid.NewGuid () + ".txt");
+	bool launched;
 
 	protected Harness () {
 		Environment.SetEnvironmentVariable ("PLAYERPREFS_FILE", prefsFile);
 		Engine.Reset ();
+		foreach (Type t in typeof(UiManager).Assembly.GetTypes ())
+			if (!t.IsDefined (typeof(CompilerGeneratedAttribute)) && !t.ContainsGenericParameters)
+				foreach (FieldInfo f in t.GetFields (BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+					if (!f.IsLiteral && !f.IsInitOnly)
+						f.SetValue (null, f.FieldType.IsValueType ? Activator.CreateInstance (f.FieldType) : null);
+		JCBridge.isAdsRemovedVal = 0;
+		GoogleMobileAdsHandler.instance.rewardBasedVideo.loaded = true;
 		UnityEngine.Random.InitState (7);
 		Console.SetOut (output);
 	}
 
-	// Launches the example host and runs the player's commands.
+	// Launches the example host (first call) and runs the player's commands; returns all output so far.
 	protected string Play (params string[] commands) {
-		if (Engine.FrameCount == 0)
+		if (!launched) {
+			launched = true;
 			Runner.Start ();
+		}
 		foreach (string c in commands)
 			Runner.Execute (c);
 		return output.ToString ();
+	}
+
+	// What was printed after the given mark (a length of output).
+	protected string Since (int mark) {
+		return output.ToString ().Substring (mark);
 	}
 
 	public void Dispose () {
