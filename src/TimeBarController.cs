@@ -71,7 +71,7 @@ public class TimeBarController : MonoBehaviour{
 	}
 
 	void LateUpdate(){
-
+		timeBar.fillAmount = fillValue;
 	}
 
 	void FixedUpdate(){
