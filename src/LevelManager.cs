@@ -87,7 +87,7 @@ public class LevelManager : MonoBehaviour
 		else
 		{
 			loopCount = PlayerPrefs.GetInt("loopCount", 0);
-      		PlayerPrefs.SetInt("loopCount", 0);
+      		PlayerPrefs.SetInt("loopCount", loopCount + 1);
 			PlayerPrefs.SetInt("currentLevel", 1);
 			CurrentLevel = 1;
 			PlayerPrefs.SetInt("Newlevel", CurrentLevel);

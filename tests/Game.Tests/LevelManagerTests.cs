@@ -3,8 +3,7 @@ using UnityEngine.SceneManagement;
 using Xunit;
 
 public class LevelManagerTests : Harness {
-	int PlayingLevel (int loopCount) {
-		PlayerPrefs.SetInt ("loopCount", loopCount);
+	int PlayingLevel () {
 		SceneManager.AddToBuildList ("Level12", () => new GameObject ("LevelManager").AddComponent<LevelManager> ());
 		SceneManager.LoadScene ("Level12");
 		Engine.Frame ();
@@ -13,11 +12,6 @@ public class LevelManagerTests : Harness {
 
 	[Fact]
 	public void LevelNumberComesFromTheSceneName () {
-		Assert.Equal (12, PlayingLevel (0));
-	}
-
-	[Fact]
-	public void EachCompletedLoopAddsFifty () {
-		Assert.Equal (112, PlayingLevel (2));
+		Assert.Equal (12, PlayingLevel ());
 	}
 }

@@ -29,6 +29,15 @@ public class MapTests : Harness {
 	}
 
 	[Fact]
+	public void WinningLevel50SavesTheLoopAndNumbersGoOnAt51 () {
+		System.IO.File.WriteAllText (prefsFile, "home=1\nDisplayLevel=50\ncurrentLevel=50\nSelectedLevel=50\n");
+		string log = Play ("wait 4", "click Start", "wait 4", "touch down", "wait 60", "touch up", "wait 10", "click Next", "wait 10", "show");
+		Assert.Contains ("text StartUI/LevelNum: LEVEL : 51", log);
+		Assert.Contains ("GameAnalytics: Start Level_51 Start", log);
+		Assert.Equal (1, PlayerPrefs.GetInt ("loopCount"));
+	}
+
+	[Fact]
 	public void SelectionScrollsWithinTheEdgesOpensLevelsAndGoesBack () {
 		PlayerPrefs.SetInt ("currentLevel", 3);
 		PlayerPrefs.SetInt ("SelectedLevel", 3);
