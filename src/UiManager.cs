@@ -49,8 +49,8 @@ public class UiManager : MonoBehaviour
 	public GameObject crashTip2;
 
 	[Space]
-	private Sprite TimoutSprite;
-	private Sprite TimoutInfoSprite;
+	public Sprite TimoutSprite;
+	public Sprite TimoutInfoSprite;
 
 	public Text currentLevelNum;
 	public Text nextLevelNum;
@@ -770,9 +770,12 @@ public class UiManager : MonoBehaviour
 		print ("Help Clicked!");
 	}
 
+	Coroutine perfectRoutine, nearMissRoutine;
+
 	public void popPerfect ()
 	{
-		StopCoroutine (deactivatePerfectText (perfectText));
+		if (perfectRoutine != null)
+			StopCoroutine (perfectRoutine);
 		perfectText.SetActive (false);
 		// Scale is reset first so ScaleFrom always starts from 2x the base size, not from a
 		// mid-tween scale.
@@ -783,12 +786,13 @@ public class UiManager : MonoBehaviour
 		SoundManager.PlaySfx ("Fx_Perfect", 0.75f);
 		perfectText.SetActive (true);
 
-		StartCoroutine (deactivatePerfectText (perfectText));
+		perfectRoutine = StartCoroutine (deactivatePerfectText (perfectText));
 	}
 
 	public void popNearMiss ()
 	{
-		StopCoroutine (deactivateNearMissText (nearMissText));
+		if (nearMissRoutine != null)
+			StopCoroutine (nearMissRoutine);
 		nearMissText.transform.localScale = Vector3.one;
 
 		iTween.ScaleFrom (nearMissText, iTween.Hash ("x",nearMissText.transform.localScale.x * 2f,"y", nearMissText.transform.localScale.y * 2f, "time",0.6f, "islocal", true, "easetype", iTween.EaseType.easeOutBack));
@@ -797,7 +801,7 @@ public class UiManager : MonoBehaviour
 		SoundManager.PlaySfx ("Fx_Perfect", 0.75f);
 		nearMissText.SetActive (true);
 
-		StartCoroutine (deactivateNearMissText (nearMissText));
+		nearMissRoutine = StartCoroutine (deactivateNearMissText (nearMissText));
 	}
 
 	IEnumerator deactivatePerfectText (GameObject nearOrPerfect)
