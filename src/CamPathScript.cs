@@ -129,9 +129,9 @@ public class CamPathScript : MonoBehaviour
         if(startWait < 4.1f)
             startWait += Time.deltaTime;
 
-        // After roughly four seconds this restarts the move every frame; each new MoveTo on the
-        // same object replaces the running one.
-        if (startWait > 4f)
+        // After roughly four seconds a move starts whenever none is running, so each one ends in
+        // changeToPoint and the next starts toward the new point.
+        if (startWait > 4f && mainCamTransform.GetComponent<iTween>() == null)
         {
             iTween.MoveTo(mainCamTransform.gameObject, iTween.Hash("position", toPoint, "looktarget", target.parent, "looktime", 7f, "islocal", true, "time", 20f, "easetype", iTween.EaseType.linear, "oncomplete", "changeToPoint", "oncompletetarget", gameObject));
         }
@@ -293,7 +293,7 @@ public class CamPathScript : MonoBehaviour
         // A fixed 12 units behind the car, independent of distance.
         newPos -= currentRotation * Vector3.forward * 12f;
         newPos = new Vector3(newPos.x, currentHeight, newPos.z);
-        mainCamTransform.position = Vector3.Lerp(mainCamTransform.position, newPos, Time.deltaTime * 10f);
+        mainCamTransform.position = Vector3.Lerp(mainCamTransform.position, newPos, Time.unscaledDeltaTime * 10f);
         mainCamTransform.LookAt(target);
     }
     
