@@ -129,7 +129,16 @@ public class RaceTests : RaceHarness, IClassFixture<WinRace> {
 		var far = parts.ToDictionary (p => p, p => 0f);
 		var lights = new Dictionary<string, string> ();
 		bool perfect = false, near = false;
+		int mark = Mark;
+		float t = 0, popped = -9;
 		Watch (17, () => {
+			t += Engine.FrameTime;
+			string said = Since (mark);
+			mark = Mark;
+			if (said.Contains ("Fx_Perfect") && !said.Contains ("NearMiss!"))
+				popped = t;
+			// "Perfect" stays up for 1.75 s after its latest pop, also when two pops come close.
+			Assert.True (Ui.perfectText.activeSelf || t - popped > 1.7f);
 			foreach (MeshRenderer m in Object.FindObjectsOfType<MeshRenderer> ().Where (m => m.name == "WarningLight")) {
 				Color c = m.sharedMaterial.color;
 				lights[m.transform.parent.name] = lights.GetValueOrDefault (m.transform.parent.name) + (c.g < 0.1f ? "R" : c.r < 0.1f ? "G" : "Y");
@@ -259,6 +268,7 @@ public class RaceTests : RaceHarness, IClassFixture<WinRace> {
 		Play ("wait 26");
 		Transform cam = CamPathScript.instance.mainCamTransform, rig = cam.parent;
 		Assert.True (cam.localPosition.magnitude > 0.3f);
+		Assert.Single (cam.GetComponents<iTween> ());
 		Play ("click Start", "wait 6", "touch down", "wait 1");
 		Transform car = Player.car.transform;
 		Camera view = cam.GetComponent<Camera> ();
