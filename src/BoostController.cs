@@ -70,8 +70,9 @@ public class BoostController : MonoBehaviour
 
     public void fillBoost()
     {
-        // Pickups are ignored while boosting so the draining bar is not refilled mid-boost.
-        if (boosting)
+        // Pickups are ignored while boosting so the draining bar is not refilled mid-boost, and
+        // once the bar is full so the fill never wraps past 1.
+        if (boosting || fillValue > 0.97f)
             return;
         // Three pickups add 0.99667, which is above the 0.97 trigger, so the third pickup starts a
         // boost.

@@ -213,7 +213,7 @@ public class OpponentsNameScript : MonoBehaviour {
 
     /// <summary>
     /// Saves oppLength random name indexes as "a;b;c;". Each draw is rejected if it repeats an
-    /// earlier index, an earlier index modulo oppLength, or matches SelectedFlag - 1.
+    /// earlier index, an earlier index modulo oppLength + 1, or matches SelectedFlag - 1.
     /// </summary>
     public static void shuffleOpponentIndexes(int oppLength)
     {
@@ -229,14 +229,14 @@ public class OpponentsNameScript : MonoBehaviour {
 
             for (int j = 0; j < i; j++)
             {
-                if (indexes[i] == indexes[j] || indexes[i] % oppLength + 1 == indexes[j] % oppLength + 1 || indexes[i] % oppLength + 1 == PlayerPrefs.GetInt("SelectedFlag") - 1)
+                if (indexes[i] == indexes[j] || indexes[i] % (oppLength + 1) == indexes[j] % (oppLength + 1) || indexes[i] % (oppLength + 1) == PlayerPrefs.GetInt("SelectedFlag") - 1)
                 {
                     flag = 1;
                     break;
                 }
             }
 
-            if (i == 0 && indexes[i] % oppLength + 1 == PlayerPrefs.GetInt("SelectedFlag") - 1)
+            if (i == 0 && indexes[i] % (oppLength + 1) == PlayerPrefs.GetInt("SelectedFlag") - 1)
             {
                 flag = 1;
 
@@ -244,7 +244,7 @@ public class OpponentsNameScript : MonoBehaviour {
 
             if (flag == 1)
             {
-                // Retries the same slot; it loops forever if no valid index remains.
+                // Retries the same slot; oppLength + 1 remainders leave one free for each slot.
                 i--;
                 continue;
 

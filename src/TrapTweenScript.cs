@@ -112,12 +112,13 @@ public class TrapTweenScript : MonoBehaviour {
 				pingPongMoveTween (moveType);
 				return;
 			}
+			// The offset is taken in the space the tween runs in: local, or world when IsLocal is false.
+			Vector3 startPos = IsLocal ? this.transform.localPosition : this.transform.position;
 			switch (moveType) {
 			case MoveType.up://for objects that move upwards
 				// MoveFrom starts the object at the offset spot and tweens it back to where it
-				// sits now, so "up" with moveDistance 3 and y 5 starts at y 2 and ends at 5. The
-				// offset is taken from localPosition even when IsLocal is false.
-				iTween.MoveFrom (this.gameObject, iTween.Hash ("y", this.transform.localPosition.y - moveDistance, //this number determines how much it moves up
+				// sits now, so "up" with moveDistance 3 and y 5 starts at y 2 and ends at 5.
+				iTween.MoveFrom (this.gameObject, iTween.Hash ("y", startPos.y - moveDistance, //this number determines how much it moves up
 					"time", tweenTime, //this number has already been predefined by what was inputed from the inspector
 					"delay", tweenDelay, //how long to wait before executing tween, you've inputed this from the inspector
 					"islocal", IsLocal, //if it contains a true value then it basically do a local tween within in space, if its false it a global tween in worldspace
@@ -126,7 +127,7 @@ public class TrapTweenScript : MonoBehaviour {
 				));
 				break;
 			case MoveType.down:
-				iTween.MoveFrom (this.gameObject, iTween.Hash ("y", this.transform.localPosition.y + moveDistance, 
+				iTween.MoveFrom (this.gameObject, iTween.Hash ("y", startPos.y + moveDistance, 
 					"time", tweenTime,
 					"delay", tweenDelay,
 					"islocal", IsLocal,
@@ -135,7 +136,7 @@ public class TrapTweenScript : MonoBehaviour {
 				));
 				break;
 			case MoveType.right:
-				iTween.MoveFrom (this.gameObject, iTween.Hash ("x", this.transform.localPosition.x - moveDistance, 
+				iTween.MoveFrom (this.gameObject, iTween.Hash ("x", startPos.x - moveDistance, 
 					"time", tweenTime,
 					"delay", tweenDelay,
 					"islocal", IsLocal,
@@ -144,7 +145,7 @@ public class TrapTweenScript : MonoBehaviour {
 				));
 				break;
 			case MoveType.left:
-				iTween.MoveFrom (this.gameObject, iTween.Hash ("x", this.transform.localPosition.x + moveDistance, 
+				iTween.MoveFrom (this.gameObject, iTween.Hash ("x", startPos.x + moveDistance, 
 					"time", tweenTime,
 					"delay", tweenDelay,
 					"islocal", IsLocal,
@@ -153,7 +154,7 @@ public class TrapTweenScript : MonoBehaviour {
 				));
 				break;
 			case MoveType.forward:
-				iTween.MoveFrom (this.gameObject, iTween.Hash ("z", this.transform.localPosition.z - moveDistance, 
+				iTween.MoveFrom (this.gameObject, iTween.Hash ("z", startPos.z - moveDistance, 
 					"time", tweenTime,
 					"delay", tweenDelay,
 					"islocal", IsLocal,
@@ -162,7 +163,7 @@ public class TrapTweenScript : MonoBehaviour {
 				));
 				break;
 			case MoveType.reverse:
-				iTween.MoveFrom (this.gameObject, iTween.Hash ("z", this.transform.localPosition.z + moveDistance, 
+				iTween.MoveFrom (this.gameObject, iTween.Hash ("z", startPos.z + moveDistance, 
 					"time", tweenTime,
 					"delay", tweenDelay,
 					"islocal", IsLocal,

@@ -668,9 +668,9 @@ public class TweenController : MonoBehaviour
 		targetCarPos.carLanded(airTimeOnLand);
 
 		// A roll between 110 and 250 degrees on landing means the car is upside down, which
-		// crashes it with type 2. The crash always targets the player car, whichever car landed.
+		// crashes the car that landed with type 2.
 		if(targetCarBody.carModel_RollPivot.transform.localEulerAngles.z > 110 && targetCarBody.carModel_RollPivot.transform.localEulerAngles.z < 250){
-			crashCar(playerCar.car, playerCar.carBody, 2, ref playerCar.carBody.crashed);	
+			crashCar(targetCarBody.tweenCar.car, targetCarBody, 2, ref targetCarBody.crashed);	
 		}
 		yield return new WaitForSeconds(0.025f);
 		// Right after touchdown the pitch catch-up is raised with airtime: 50 times 1.2 s gives
