@@ -170,9 +170,9 @@ public class CarBodyScript : MonoBehaviour
 
     void checkWheelPos()
     {
-        // Tilts the front of the body when the rear-left pivot rises above -0.3. Example: a
+        // Tilts the front of the body when the rear-right pivot rises above -0.3. Example: a
         // right-rear pivot at y = 0 gives 4 + 3 = 7 degrees of pitch.
-        if (pivot_RearLeft.localPosition.y > -0.3f)
+        if (pivot_RearRight.localPosition.y > -0.3f)
         {
             body_FrontPivot.transform.localRotation = Quaternion.Slerp(body_FrontPivot.transform.localRotation, Quaternion.Euler(4f + ((pivot_RearRight.localPosition.y + 0.3f) * 10f), body_FrontPivot.transform.localEulerAngles.y, body_FrontPivot.transform.localEulerAngles.z), 10f * Time.deltaTime);
         }

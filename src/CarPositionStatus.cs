@@ -106,14 +106,13 @@ public class CarPositionStatus : MonoBehaviour
     }
 
     /// <summary>
-    /// The airTime parameter hides the field of the same name, so the assignment below leaves the
-    /// field unchanged.
+    /// The airTime parameter hides the field of the same name, so the field is reset through this.
     /// </summary>
     public void carLanded(float airTime)
     {
         if (allowPrints) print(transform.name + " Landed!");
         OnCarLanding();
-        airTime = 0f;
+        this.airTime = 0f;
     }
 
     IEnumerator disableLanding()

@@ -40,9 +40,8 @@ public class NeckScript : MonoBehaviour {
         stopReset();
 
         print("Bobbing Ahead");
-        // localRotation.x is a quaternion component, not an angle, so the target is that value
-        // plus 20 degrees.
-        iTween.RotateTo(neck.gameObject, iTween.Hash("x", neck.localRotation.x + 20,
+        // The target is 20 degrees past the current local angle.
+        iTween.RotateTo(neck.gameObject, iTween.Hash("x", neck.localEulerAngles.x + 20,
                                                       "islocal", true,
                                                       "time", 0.5f,
                                                       "easetype", iTween.EaseType.easeOutElastic));
@@ -53,7 +52,7 @@ public class NeckScript : MonoBehaviour {
     {
         stopReset();
         print("Bobbing Behind");
-        iTween.RotateTo(neck.gameObject, iTween.Hash("x", neck.localRotation.x - 20,
+        iTween.RotateTo(neck.gameObject, iTween.Hash("x", neck.localEulerAngles.x - 20,
                                                       "islocal", true,
                                                       "time", 0.5f,
                                                       "easetype", iTween.EaseType.easeOutElastic));

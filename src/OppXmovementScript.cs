@@ -139,10 +139,9 @@ public class OppXmovementScript : MonoBehaviour{
 					minX = 5f-pathDiff/3f;
 				}
 				else{
-					minX = Mathf.Lerp(minX,0,Time.deltaTime);
+					minX = Mathf.Lerp(minX*initialDir,0,Time.deltaTime);
 				}
-				// The clamp is applied to a value already multiplied by initialDir, so on the
-				// negative side a stored -4 clamps to 0 on the next frame.
+				// The size of the offset is eased and clamped, and initialDir then sets its side.
 				minX = Mathf.Clamp(minX,0,4)*initialDir;
 			}
 			// Only the 0.3*(minX/4) part is scaled by deltaTime; the 0.25 base makes the lerp

@@ -72,7 +72,7 @@ public class TrapPipe_Script : MonoBehaviour
 					// Near the shut end the light goes red.
 					if (pathPosition < 0.25f) {
 						movingPartAndThierWarning[i].warningLightMeshes [0].material.CopyPropertiesFromMaterial (statusRef.redMat);
-						movingPartAndThierWarning [i].trapShut = false;
+						movingPartAndThierWarning [i].trapOpen = false;
 					} else if (pathPosition < 0.75f) {
 						// Between 0.25 and 0.75 the light is yellow.
 						movingPartAndThierWarning[i].warningLightMeshes [0].material.CopyPropertiesFromMaterial (statusRef.yellowMat);
@@ -87,7 +87,7 @@ public class TrapPipe_Script : MonoBehaviour
 					// Both blocks can run in one frame, with the later colour winning.
 					if (pathPosition < 0.25f) {
 						movingPartAndThierWarning[i].warningLightMeshes [0].material.CopyPropertiesFromMaterial (statusRef.redMat);
-						movingPartAndThierWarning [i].trapShut = false;
+						movingPartAndThierWarning [i].trapShut = true;
 					} else if (pathPosition < 0.99995f) {
 						movingPartAndThierWarning[i].warningLightMeshes [0].material.CopyPropertiesFromMaterial (statusRef.yellowMat);
 					} else {
