@@ -84,7 +84,7 @@ public class LevelManager : MonoBehaviour
 				PlayerPrefs.SetInt("currentLevel", CurrentLevel);
 			}
 		}
-		else
+		else if(!playingFromLS)
 		{
 			loopCount = PlayerPrefs.GetInt("loopCount", 0);
       		PlayerPrefs.SetInt("loopCount", loopCount + 1);

@@ -35,6 +35,9 @@ public class MapTests : Harness {
 		Assert.Contains ("text StartUI/LevelNum: LEVEL : 51", log);
 		Assert.Contains ("GameAnalytics: Start Level_51 Start", log);
 		Assert.Equal (1, PlayerPrefs.GetInt ("loopCount"));
+		Run ("click LevelSelection", "wait 2", "tap 50", "wait 4", "click Start", "wait 4", "touch down", "wait 60", "touch up", "wait 10", "click Next", "wait 3");
+		Assert.Equal (1, PlayerPrefs.GetInt ("loopCount"));
+		Assert.Contains ("text StartUI/LevelNum: LEVEL : 51", Run ("click Back", "wait 4", "show"));
 	}
 
 	[Fact]
