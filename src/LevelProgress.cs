@@ -7,7 +7,7 @@ public class LevelProgress : MonoBehaviour
 	public RawImage[] rwBgs;
 	public RawImage[] rwTitleBgs;
 	public LP_PointerScript[] LP_Pointers;
-	private RawImage[] locationPic_holders;
+	public RawImage[] locationPic_holders;
 	private Text[] displayLevelNumbers;
 	public RectTransform player;
 
@@ -54,8 +54,8 @@ public class LevelProgress : MonoBehaviour
 			k = 20;
 		}
 
-		// Start of the ten-level block that holds the display level: 23 gives 21, and 30 gives 31.
-		int newLevelNo_A = displayLevelNumber - displayLevelNumber%10 + 1;
+		// Start of the ten-level block that holds the display level: 23 gives 21, and 30 gives 21.
+		int newLevelNo_A = displayLevelNumber - (displayLevelNumber-1)%10;
 		
 		for(int i=0;i<LP_Pointers.Length;i++)
 		{
@@ -99,8 +99,8 @@ public class LevelProgress : MonoBehaviour
 		{
 			levelNumber = 1;
 			toBeActivated = locationPic_holders[selectedLevel-1];
-			// With selectedLevel 1 this index is -1, which throws an exception.
-			toBeCentered = locationPic_holders[selectedLevel-2];
+			// Level 1 has no level before it, so the marker starts on its own holder.
+			toBeCentered = locationPic_holders[selectedLevel > 1 ? selectedLevel-2 : 0];
 			
 		}
 		else
