@@ -114,6 +114,7 @@ public class LevelProgressionHandler : MonoBehaviour
         if (!firstTime)
         {
             splashScreen.SetActive(true);
+            firstTime = true;
         }
         else { 
         
@@ -162,23 +163,26 @@ public class LevelProgressionHandler : MonoBehaviour
 				allPointers[i].isLocked  = false;
 			}
 
-			// Compares the zero-based index to the one-based level, so this centres on the level
-			// after the current one; an index past the end just never matches.
-			if(i == currentLevelNumber)
+			// Centres on the current level's pointer (index i is level i+1).
+			if(i+1 == currentLevelNumber)
 			{
                 camHolder.position = new Vector3(allPointers[i].locationPic.transform.position.x, 3, -8);
             }
 		}
 
         // Reverts the just-won state so levelCompleteTransition can animate previous to completed
-        // and current to unlocked; the camera sits halfway between the two.
+        // and current to unlocked; the camera sits halfway between the two. In selection mode only
+        // the played level is animated, so the previous one keeps its state.
         if (levelChanged)
         {
 
             allPointers[pointerNumber].isCompleted = false;
             allPointers[pointerNumber].isLocked = true;
-            allPointers[previousPointerNum].isCompleted = false;
-            allPointers[previousPointerNum].isLocked = false;
+            if (!selectableLevels)
+            {
+                allPointers[previousPointerNum].isCompleted = false;
+                allPointers[previousPointerNum].isLocked = false;
+            }
             camHolder.position = new Vector3(((allPointers[previousPointerNum].transform.position.x + allPointers[pointerNumber].transform.position.x) / 2), 3, -8);
 
         }
@@ -334,10 +338,9 @@ public class LevelProgressionHandler : MonoBehaviour
 		if (selectableLevels)
 		{
             touchValue = Mathf.Lerp(touchValue, touchPad.HorizontalValue, 2 * Time.deltaTime);
-            // Any x of 0.5 or more is treated as free in both directions here, so the right-edge
-            // branches are reached only at small x; the springback below still clamps the right
-            // edge.
-            if (camHolder.position.x >= 0.5f)
+            // Free between the edges; below 0.5 it may only move right, at or past the right edge
+            // only left.
+            if (camHolder.position.x >= 0.5f && camHolder.position.x < (allPointers[allPointers.Count - 3].locationPic.transform.position.x + allPointers[allPointers.Count - 2].locationPic.transform.position.x) / 2)
             {
                 camHolder.position = Vector3.Lerp(camHolder.position, new Vector3(camHolder.position.x - Mathf.Clamp(touchValue, -100, 100), camHolder.position.y, camHolder.position.z), Time.deltaTime);
             }
