@@ -40,7 +40,7 @@ public class Trap10_Script : MonoBehaviour
 			}
 		}
 		// Crossing reports straight to TrapStatus, which decides between perfect and near miss.
-		trapCrossedTrigger.trapCrossed += statusRef.trapCossed;
+		trapCrossedTrigger.trapCrossed += statusRef.trapCrossed;
 	}
 
 	void nearMissTriggered(){

@@ -40,7 +40,7 @@ public class Trap13_Script : MonoBehaviour
 			}
 		}
 		
-		trapCrossedTrigger.trapCrossed += statusRef.trapCossed;
+		trapCrossedTrigger.trapCrossed += statusRef.trapCrossed;
         
 		// shutPoint and openPoint are never assigned here, so these always print zero.
 		print ("shut Point : " + shutPoint);

@@ -45,7 +45,7 @@ public class Trap1_Script : MonoBehaviour
 				n.nearMissTrigger += nearMissTriggered;
 			}
 		}
-		trapCrossedTrigger.trapCrossed += statusRef.trapCossed;
+		trapCrossedTrigger.trapCrossed += statusRef.trapCrossed;
 
         // Open position lies moveDistance below the shut z, e.g. shut 10 and distance 4 gives open
         // 6.

@@ -55,7 +55,7 @@ public class Trap23_Script : MonoBehaviour {
 				n.nearMissTrigger += nearMissTriggered;
 			}
         }
-		trapCrossedTrigger.trapCrossed += statusRef.trapCossed;
+		trapCrossedTrigger.trapCrossed += statusRef.trapCrossed;
 
         openPoint = shutPoint - movingPart.moveDistance;
 

@@ -56,7 +56,7 @@ public class Trap26_Script : MonoBehaviour
                 n.nearMissTrigger += nearMissTriggered;
             }
         }
-		trapCrossedTrigger.trapCrossed += statusRef.trapCossed;
+		trapCrossedTrigger.trapCrossed += statusRef.trapCrossed;
 
 		trapStarted = true;
         delayTimer = 0;

@@ -40,7 +40,7 @@ public class Trap3_Script : MonoBehaviour {
 				n.nearMissTrigger += nearMissTriggered;
             }
 		}
-		trapCrossedTrigger.trapCrossed += statusRef.trapCossed;
+		trapCrossedTrigger.trapCrossed += statusRef.trapCrossed;
 
         // Open lies moveDistance above shut, as the light thresholds below test.
         openPoint = shutPoint + movingPart.moveDistance;

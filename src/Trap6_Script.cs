@@ -40,7 +40,7 @@ public class Trap6_Script : MonoBehaviour
 				n.nearMissTrigger += nearMissTriggered;
 			}
         }
-        trapCrossedTrigger.trapCrossed += statusRef.trapCossed;
+        trapCrossedTrigger.trapCrossed += statusRef.trapCrossed;
 
         // Both points are never assigned, so these log zero.
         print ("shut Point : " + shutPoint);

@@ -39,7 +39,7 @@ public class Trap7_Script : MonoBehaviour
 			}
         }
         // TrapStatus receives the crossing and picks perfect or near-miss feedback.
-        trapCrossedTrigger.trapCrossed += statusRef.trapCossed;
+        trapCrossedTrigger.trapCrossed += statusRef.trapCrossed;
     }
 
     void nearMissTriggered()

@@ -37,7 +37,7 @@ public class Trap8_Script : MonoBehaviour {
 				n.nearMissTrigger += nearMissTriggered;
 			}
         }
-        trapCrossedTrigger.trapCrossed += statusRef.trapCossed;
+        trapCrossedTrigger.trapCrossed += statusRef.trapCrossed;
 
         // shutPoint and openPoint are never set, so the log always shows zero.
         print ("shut Point : " + shutPoint);

@@ -45,7 +45,7 @@ public class TrapPipe_Script : MonoBehaviour
 				n.nearMissTrigger += nearMissTriggered;
 			}
 		}
-		trapCrossedTrigger.trapCrossed += statusRef.trapCossed;
+		trapCrossedTrigger.trapCrossed += statusRef.trapCrossed;
 
 		for (int i = 0; i < movingPartAndThierWarning.Length; i++) {
 			// Open lies moveDistance below each part's shut y.

@@ -41,7 +41,7 @@ public class TrapStatus : MonoBehaviour {
 		trapPathPercentage = 1;
 	}
 
-	public void trapCossed(){
+	public void trapCrossed(){
 		// Crossing while yellow counts as a near miss, checked before the crossing flag is set.
 		if (currentTrapStage == trapStage.YELLOW)
 			nearMissTriggered ();

@@ -28,9 +28,9 @@ public class RaceRulesTests : RaceHarness {
 		int mark = Mark;
 		missed.nearMissTriggered ();
 		missed.nearMissTriggered ();
-		missed.trapCossed ();
+		missed.trapCrossed ();
 		Assert.False (Ui.perfectText.activeSelf);
-		crossed.trapCossed ();
+		crossed.trapCrossed ();
 		crossed.nearMissTriggered ();
 		Assert.True (Ui.perfectText.activeSelf);
 		Assert.Single (Regex.Matches (Since (mark), "NearMiss!"));
