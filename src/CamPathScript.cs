@@ -142,10 +142,9 @@ public class CamPathScript : MonoBehaviour
     {
         iTween.Stop(mainCamTransform.gameObject);
         normalFollow = false;
-        Vector3 adjPos = targetPos;
         
         // Places the rig 1.5 times the follow distance behind the car, at path height plus height.
-        adjPos = target.position - Quaternion.Euler(0, 0, 0) * (target.forward * distance * 1.5f);
+        Vector3 adjPos = target.position - Quaternion.identity * (target.forward * distance * 1.5f);
         adjPos = new Vector3(adjPos.x, targetPos.y + height, adjPos.z);
         // Moves the rig to the camera's current world spot and zeroes the camera locally, so the
         // view does not jump before the tween starts.

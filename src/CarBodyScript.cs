@@ -147,17 +147,17 @@ public class CarBodyScript : MonoBehaviour
     {
         // Degrees per frame, scaled by the start ramp: at carStartLerp 0.5 the front wheels turn
         // 20 degrees a frame.
-        float _tempSpinSpeed = 40f * tweenCar.carStartLerp;
+        float spinSpeed = 40f * tweenCar.carStartLerp;
 
-        wheel_FrontLeft.transform.Rotate(new Vector3(_tempSpinSpeed * Time.timeScale, 0f, 0f), Space.Self);
-        wheel_FrontRight.transform.Rotate(new Vector3(_tempSpinSpeed * Time.timeScale, 0f, 0f), Space.Self);
+        wheel_FrontLeft.transform.Rotate(new Vector3(spinSpeed * Time.timeScale, 0f, 0f), Space.Self);
+        wheel_FrontRight.transform.Rotate(new Vector3(spinSpeed * Time.timeScale, 0f, 0f), Space.Self);
 
         // While drifting the rear wheels spin at a fixed 50 regardless of the ramp, so they
         // visibly outrun the fronts.
-        if (isDrifting) _tempSpinSpeed = 50f;
+        if (isDrifting) spinSpeed = 50f;
 
-        wheel_RearLeft.transform.Rotate(new Vector3(_tempSpinSpeed * Time.timeScale, 0f, 0f), Space.Self);
-        wheel_RearRight.transform.Rotate(new Vector3(_tempSpinSpeed * Time.timeScale, 0f, 0f), Space.Self);
+        wheel_RearLeft.transform.Rotate(new Vector3(spinSpeed * Time.timeScale, 0f, 0f), Space.Self);
+        wheel_RearRight.transform.Rotate(new Vector3(spinSpeed * Time.timeScale, 0f, 0f), Space.Self);
     }
 
     public void switchOnWheelCollider(bool onOrOff)
@@ -182,7 +182,7 @@ public class CarBodyScript : MonoBehaviour
             // tilts as values near 360, which also pass this test.
             if (body_FrontPivot.transform.localEulerAngles.x > 0f)
             {
-                body_FrontPivot.transform.localRotation = Quaternion.Slerp(body_FrontPivot.transform.localRotation, Quaternion.Euler(0, 0, 0), 10f * Time.deltaTime);
+                body_FrontPivot.transform.localRotation = Quaternion.Slerp(body_FrontPivot.transform.localRotation, Quaternion.identity, 10f * Time.deltaTime);
             }
         }
 
@@ -196,7 +196,7 @@ public class CarBodyScript : MonoBehaviour
         {
             if (body_RearPivot.transform.localEulerAngles.x > 0f)
             {
-                body_RearPivot.transform.localRotation = Quaternion.Slerp(body_RearPivot.transform.localRotation, Quaternion.Euler(0, 0, 0), 10f * Time.deltaTime);
+                body_RearPivot.transform.localRotation = Quaternion.Slerp(body_RearPivot.transform.localRotation, Quaternion.identity, 10f * Time.deltaTime);
             }
         }
     }

@@ -134,20 +134,20 @@ public class CarPositionStatus : MonoBehaviour
             if (trackFinished)
                 return;
 
-            FinishPointScript _tempFinishScr = other.GetComponent<FinishPointScript>();
+            FinishPointScript finishPointScript = other.GetComponent<FinishPointScript>();
 
             trackFinished = true;
 
             // The rank card text is parsed as the finishing place; it must hold an integer or this
             // throws. Rank 2 takes endPoints[1]; ranks beyond the array share the last end point,
             // so endPoints must not be empty.
-            if (int.Parse(tweenCar.rankCard.text) <= _tempFinishScr.endPoints.Length)
+            if (int.Parse(tweenCar.rankCard.text) <= finishPointScript.endPoints.Length)
             {
-                endPoint = _tempFinishScr.endPoints[int.Parse(tweenCar.rankCard.text) - 1].position;
+                endPoint = finishPointScript.endPoints[int.Parse(tweenCar.rankCard.text) - 1].position;
             }
             else
             {
-                endPoint = _tempFinishScr.endPoints[_tempFinishScr.endPoints.Length - 1].position;
+                endPoint = finishPointScript.endPoints[finishPointScript.endPoints.Length - 1].position;
             }
 
             // The start ramp is forced to full so the car keeps full speed while steering to its

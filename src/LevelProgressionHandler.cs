@@ -387,7 +387,7 @@ public class LevelProgressionHandler : MonoBehaviour
     public void turnOffDialog()
     {
         popLockedDialog.SetActive(false);
-        popLockedDialog.transform.localScale = new Vector3(1, 1, 1);
+        popLockedDialog.transform.localScale = Vector3.one;
     }
 	public void levelTabClicked(int levelNumber, bool isLocked)
 	{

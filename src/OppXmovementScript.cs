@@ -72,13 +72,13 @@ public class OppXmovementScript : MonoBehaviour{
 			for(int i=0 ;i<RankingManager.instance.raceCars.Count-1;i++){
 
 				if(allowPrints)
-					MonoBehaviour.print(transform.parent.name+" distance from "+RankingManager.instance.raceCars[i].raceCar.car.name+" is :"+Vector3.Distance(RankingManager.instance.raceCars[i].raceCar.carBody.carMainParent.transform.position, transform.position));
+					print(transform.parent.name+" distance from "+RankingManager.instance.raceCars[i].raceCar.car.name+" is :"+Vector3.Distance(RankingManager.instance.raceCars[i].raceCar.carBody.carMainParent.transform.position, transform.position));
 				
 				if(Vector3.Distance(RankingManager.instance.raceCars[i].raceCar.carBody.carMainParent.transform.position, transform.position) < 4f && Vector3.Distance(RankingManager.instance.raceCars[i].raceCar.carBody.carMainParent.transform.position, transform.position) >0.2f){
 
 					Vector3 localTarg = transform.position - RankingManager.instance.raceCars[i].raceCar.carBody.carMainParent.transform.position;
 					if(allowPrints)
-						MonoBehaviour.print ("Opp Side of "+RankingManager.instance.raceCars[i].raceCar.carBody.name+" : "+ AngleDir(oppCar.lookTargetTransform.position - oppCar.car.transform.position, localTarg ,Vector3.up ));
+						print ("Opp Side of "+RankingManager.instance.raceCars[i].raceCar.carBody.name+" : "+ AngleDir(oppCar.lookTargetTransform.position - oppCar.car.transform.position, localTarg ,Vector3.up ));
 
 					if(allowPrints)
 						Debug.DrawRay(transform.position,localTarg,Color.red);
@@ -110,10 +110,9 @@ public class OppXmovementScript : MonoBehaviour{
 
 					Vector3 localTarg = transform.position - RankingManager.instance.raceCars[i].raceCar.carBody.carMainParent.transform.position;
 
-					float dir = 1;
 					// AngleDir gives +1 or -1 for the side the other car is on and 0 when it is
 					// nearly straight ahead, in which case no sideways push follows.
-					dir = AngleDir(oppCar.lookTargetTransform.position - oppCar.car.transform.position, localTarg,Vector3.up );
+					float dir = AngleDir(oppCar.lookTargetTransform.position - oppCar.car.transform.position, localTarg,Vector3.up );
 
 					// The push grows as the gap shrinks: at 2 units the offset is 4/2 = 2, and at
 					// 4 units it is 1.

@@ -43,7 +43,7 @@ public class RankPalleteScript : MonoBehaviour{
 	public void postRank(bool isPlayer, bool winColor){
 		if(i < racerRankPallete.Length){
 			if(isPlayer){
-				MonoBehaviour.print("isPlayer " + UiManager.playerRank);
+				print("isPlayer " + UiManager.playerRank);
 				racerRankPallete[i].playerName.text= "You";
 				racerRankPallete[i].playerName.color = winColor ? Color.green : Color.red;
 			}else{

@@ -135,7 +135,7 @@ public class TimeBarController : MonoBehaviour{
 		if(time_>1){
 			
 			timerText.text = "00:"+strSec+":"+strMillisec;
-			if((float)time_<10){
+			if(time_<10){
 				timerText.color = Color.Lerp(timerText.color,Color.red,Time.deltaTime);
 			}
 		}

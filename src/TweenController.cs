@@ -225,14 +225,14 @@ public class TweenController : MonoBehaviour
 	/// In-place Fisher-Yates shuffle of the first length entries; an array of zero or one entries
 	/// is left unchanged.
 	/// </summary>
-	void randomize ( TweenController.OppCar[] oppCarsOrgArray, int length) 
+	void randomize ( OppCar[] oppCarsOrgArray, int length) 
 	{
 	    for (var i = length - 1; i > 0; i--)
 	    {
 	        // The upper bound of the int Random.Range is exclusive, so r falls in 0..i and index i
 	        // may swap with itself, which keeps every order equally likely.
 	        var r = Random.Range(0, i + 1);
-	        TweenController.OppCar tmp = oppCarsOrgArray[i];
+	        OppCar tmp = oppCarsOrgArray[i];
 	        oppCarsOrgArray[i] = oppCarsOrgArray[r];
 	        oppCarsOrgArray[r] = tmp;
 	    }
@@ -400,11 +400,11 @@ public class TweenController : MonoBehaviour
 						playerCar.carStartLerp = Mathf.LerpUnclamped(playerCar.carStartLerp, 0, 8*Time.deltaTime);
 						iTween.AudioUpdate(playerCar.car, iTween.Hash("audiosource", SoundManager.instance.bgAudio, "volume", 0, "time", 1));
 					}
-					moveCar_3(waypoints, playerCar.car, playerCar.carStartLerp, playerCar.carSpeed, playerCar.carBody, ref playerCar.pathPercentage, ref playerCar.turnDirection, ref playerCar.dirTurnAmount, playerCar.carPos, playerCar.lookTargetTransform);
+					moveCar(waypoints, playerCar.car, playerCar.carStartLerp, playerCar.carSpeed, playerCar.carBody, ref playerCar.pathPercentage, ref playerCar.turnDirection, ref playerCar.dirTurnAmount, playerCar.carPos, playerCar.lookTargetTransform);
 				}
 				else{
 					if(playerCar.carStartLerp > 0.5f){
-						moveCar_3(waypoints, playerCar.car, playerCar.carStartLerp, playerCar.carSpeed, playerCar.carBody, ref playerCar.pathPercentage, ref playerCar.turnDirection, ref playerCar.dirTurnAmount, playerCar.carPos, playerCar.lookTargetTransform);		
+						moveCar(waypoints, playerCar.car, playerCar.carStartLerp, playerCar.carSpeed, playerCar.carBody, ref playerCar.pathPercentage, ref playerCar.turnDirection, ref playerCar.dirTurnAmount, playerCar.carPos, playerCar.lookTargetTransform);		
 						playerCar.carStartLerp = Mathf.LerpUnclamped(playerCar.carStartLerp, 0, 2*Time.deltaTime);
 					}
 					else{
@@ -439,7 +439,7 @@ public class TweenController : MonoBehaviour
 				}
 			}
 			else{
-				if(playerCar.carSpeed>0.05f)	moveCar_3(waypoints, playerCar.car, playerCar.carStartLerp, playerCar.carSpeed, playerCar.carBody, ref playerCar.pathPercentage, ref playerCar.turnDirection, ref playerCar.dirTurnAmount, playerCar.carPos, playerCar.lookTargetTransform);	
+				if(playerCar.carSpeed>0.05f)	moveCar(waypoints, playerCar.car, playerCar.carStartLerp, playerCar.carSpeed, playerCar.carBody, ref playerCar.pathPercentage, ref playerCar.turnDirection, ref playerCar.dirTurnAmount, playerCar.carPos, playerCar.lookTargetTransform);	
 				// A fixed 0.5 after a crash keeps the ramp away from the zero check used at the
 				// finish.
 				playerCar.carStartLerp = 0.5f;			//to handle position when straight from jump trick.... else triggers distance check in carStartLerp == 0 in update
@@ -457,11 +457,11 @@ public class TweenController : MonoBehaviour
 						}
 						else	oppCars[i].carStartLerp = Mathf.LerpUnclamped(oppCars[i].carStartLerp, 0, 8*Time.deltaTime);
 						// The player's missed-drift factor speeds every rival up.
-						moveCar_3(oppCars[i].finalPath, oppCars[i].car, oppCars[i].carStartLerp, oppCars[i].carSpeed + driftMissFactor, oppCars[i].carBody, ref oppCars[i].pathPercentage, ref oppCars[i].turnDirection, ref oppCars[i].dirTurnAmount, oppCars[i].carPos, oppCars[i].lookTargetTransform);
+						moveCar(oppCars[i].finalPath, oppCars[i].car, oppCars[i].carStartLerp, oppCars[i].carSpeed + driftMissFactor, oppCars[i].carBody, ref oppCars[i].pathPercentage, ref oppCars[i].turnDirection, ref oppCars[i].dirTurnAmount, oppCars[i].carPos, oppCars[i].lookTargetTransform);
 					}
 					else {
 						if(oppCars[i].carStartLerp > 0.5f){
-							moveCar_3(oppCars[i].finalPath, oppCars[i].car, oppCars[i].carStartLerp, oppCars[i].carSpeed, oppCars[i].carBody, ref oppCars[i].pathPercentage, ref oppCars[i].turnDirection, ref oppCars[i].dirTurnAmount, oppCars[i].carPos, oppCars[i].lookTargetTransform);		
+							moveCar(oppCars[i].finalPath, oppCars[i].car, oppCars[i].carStartLerp, oppCars[i].carSpeed, oppCars[i].carBody, ref oppCars[i].pathPercentage, ref oppCars[i].turnDirection, ref oppCars[i].dirTurnAmount, oppCars[i].carPos, oppCars[i].lookTargetTransform);		
 							// Rivals slow after the finish faster the higher their carRank value,
 							// so they spread out at the end.
 							oppCars[i].carStartLerp = Mathf.LerpUnclamped(oppCars[i].carStartLerp, 0, (1.05f + 0.15f * oppCars[i].carRank) *Time.deltaTime);
@@ -485,7 +485,7 @@ public class TweenController : MonoBehaviour
 			}
 		}
 	}
-	void moveCar_3(Transform[] wayPoints, GameObject target, float startLerp, float speed, CarBodyScript targetCarBody, ref float targetPathPercentage, ref int targetTurnDir, ref float turnAmount, CarPositionStatus targetPos, Transform lookTargetTransform){
+	void moveCar(Transform[] wayPoints, GameObject target, float startLerp, float speed, CarBodyScript targetCarBody, ref float targetPathPercentage, ref int targetTurnDir, ref float turnAmount, CarPositionStatus targetPos, Transform lookTargetTransform){
 		if(targetPos.carInAir){
 			// In the air the drop factor eases toward the negative of descendValue, which is
 			// itself negative while descending, so progress speeds up on drops. On the ground it
@@ -572,8 +572,7 @@ public class TweenController : MonoBehaviour
 		// car that has moved off the path centre line.
 		lookTargetTransform.position = lookTargetTransform.position + lookTargetTransform.right * targetCarBody.carMainParent.transform.localPosition.x;
 
-		float turnAngle = 3;
-		turnAngle = Vector3.Distance(lookTargetTransform.position, targetCarBody.transform.position);
+		float turnAngle = Vector3.Distance(lookTargetTransform.position, targetCarBody.transform.position);
 		if(!targetPos.carInAir){
 			turnAngle /= 8;
 			// The distance is divided by 8, and results under 1 are zeroed so small offsets leave
@@ -589,8 +588,8 @@ public class TweenController : MonoBehaviour
 			}
 		}
 		else{
-			targetCarBody.parent_FrontLeft.localRotation = Quaternion.Slerp(targetCarBody.parent_FrontLeft.localRotation, Quaternion.Euler(0,0,0), Time.deltaTime);
-			targetCarBody.parent_FrontRight.localRotation = Quaternion.Slerp(targetCarBody.parent_FrontRight.localRotation, Quaternion.Euler(0,0,0), Time.deltaTime);
+			targetCarBody.parent_FrontLeft.localRotation = Quaternion.Slerp(targetCarBody.parent_FrontLeft.localRotation, Quaternion.identity, Time.deltaTime);
+			targetCarBody.parent_FrontRight.localRotation = Quaternion.Slerp(targetCarBody.parent_FrontRight.localRotation, Quaternion.identity, Time.deltaTime);
 		}
 
 
@@ -883,7 +882,7 @@ public class TweenController : MonoBehaviour
 		targetBody.carMainParent.AddComponent<CrashSoundEffect>();
 
 		rb.AddForceAtPosition(Vector3.up * 600 + dir * 400, forcePoint1, ForceMode.Impulse);
-			Vector3 forcePoint2 = targetBody.carMainParent.transform.position + new Vector3(0, 1,0);
+			Vector3 forcePoint2 = targetBody.carMainParent.transform.position + Vector3.up;
 			rb.AddForceAtPosition(Vector3.up * 0 + dir *1500, forcePoint2, ForceMode.Impulse);
 		yield return new WaitForSeconds(0.25f);
 		if(targetBody.gameObject.CompareTag("Player")){
@@ -926,15 +925,14 @@ public class TweenController : MonoBehaviour
 		else	playerCar.carSpeed = originalPlayerSpeed;
 	}
 	float AngleDir(Vector3 forward_, Vector3 dir_, Vector3 up, ref float dirTurnAngle){
-		float dirTurnAngleTemp = Vector3.Dot(Vector3.Cross(forward_, dir_),up);
-		dirTurnAngle = dirTurnAngleTemp;
+		dirTurnAngle = Vector3.Dot(Vector3.Cross(forward_, dir_),up);
 
 		// The sign of the cross product's component along up gives the turn side. Values within
 		// 0.05 count as straight, so steering does not flicker.
-		if(dirTurnAngleTemp>0.05f){
+		if(dirTurnAngle>0.05f){
 			return 1;
 		}
-		else if(dirTurnAngleTemp <-0.05f){
+		else if(dirTurnAngle <-0.05f){
 			return -1;
 		}
 		else{
@@ -1001,23 +999,23 @@ public class TweenController : MonoBehaviour
 		if(playerCar.carBody.char_T_Pose!=null){
 			if(playerCar.rankCard.text == "1"){
 				if(UiManager.instance.winAnimationClips.Length!=0){
-					AnimationClip xTempWinClip = UiManager.instance.winAnimationClips[Random.Range(0, UiManager.instance.winAnimationClips.Length)];
-					xTempWinClip.name = "Win";
-					playerCar.carBody.char_T_Pose.PlayAnimOnChar(xTempWinClip, "Win");
+					AnimationClip winClip = UiManager.instance.winAnimationClips[Random.Range(0, UiManager.instance.winAnimationClips.Length)];
+					winClip.name = "Win";
+					playerCar.carBody.char_T_Pose.PlayAnimOnChar(winClip, "Win");
 				}
-				else	MonoBehaviour.print("No Win Animation in  UiManager");
+				else	print("No Win Animation in  UiManager");
 			}
 			else {
 				if(UiManager.instance.looseAnimationClips.Length!=0){
-					AnimationClip xTempLooseClip = UiManager.instance.looseAnimationClips[Random.Range(0, UiManager.instance.looseAnimationClips.Length)];
-					xTempLooseClip.name = "Loose";
-					playerCar.carBody.char_T_Pose.PlayAnimOnChar(xTempLooseClip, "Loose");
+					AnimationClip loseClip = UiManager.instance.looseAnimationClips[Random.Range(0, UiManager.instance.looseAnimationClips.Length)];
+					loseClip.name = "Loose";
+					playerCar.carBody.char_T_Pose.PlayAnimOnChar(loseClip, "Loose");
 				}
-				else	MonoBehaviour.print("No Loose Animation in  UiManager");
+				else	print("No Loose Animation in  UiManager");
 			}
 
 		}
-		else	MonoBehaviour.print("No Anim Handler in CarBody");
+		else	print("No Anim Handler in CarBody");
 	}
 
 	IEnumerator delayFinishUI(){
