@@ -55,21 +55,21 @@ public class LevelProgress : MonoBehaviour
 		}
 
 		// Start of the ten-level block that holds the display level: 23 gives 21, and 30 gives 21.
-		int newLevelNo_A = displayLevelNumber - (displayLevelNumber-1)%10;
+		int pointerLevelNumber = displayLevelNumber - (displayLevelNumber-1)%10;
 		
 		for(int i=0;i<LP_Pointers.Length;i++)
 		{
-			if(newLevelNo_A < 100)
+			if(pointerLevelNumber < 100)
 			{
 				// Numbers below 100 are padded to two digits, for example "07".
-				LP_Pointers[i].locationLevelNumber.text = newLevelNo_A.ToString("00");
+				LP_Pointers[i].locationLevelNumber.text = pointerLevelNumber.ToString("00");
 			}
 			else
 			{
-				LP_Pointers[i].locationLevelNumber.text = ""+newLevelNo_A;
+				LP_Pointers[i].locationLevelNumber.text = ""+pointerLevelNumber;
 			}
 			
-			newLevelNo_A++;
+			pointerLevelNumber++;
 			k++;
 		}
 

@@ -306,10 +306,10 @@ public class LevelProgressionHandler : MonoBehaviour
                                                                       "time", 0.5f,
                                                                       "oncomplete", "loadScene",
                                                                       "oncompletetarget", this.gameObject));
-        delayShakeSound2();
+        playShakeSound();
     }
 
-    void delayShakeSound2()
+    void playShakeSound()
     {
         SoundManager.PlaySfx("Fx_Stamp2", 0.25f);
 

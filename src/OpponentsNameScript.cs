@@ -264,13 +264,13 @@ public class OpponentsNameScript : MonoBehaviour {
     public static List<int> getSelectedOpponentsIndexes(int oppLength)
     {
         string savedIndexes = PlayerPrefs.GetString("SelectedOpponentNameIndexes");
-        List<int> opponnetIndexes = new List<int>();
+        List<int> opponentIndexes = new List<int>();
         List<string> savedIndexList = new List<string>(savedIndexes.Split(';'));
         for (int i = 0; i < oppLength; i++)
         {
-            opponnetIndexes.Add(int.Parse(savedIndexList[i]));
+            opponentIndexes.Add(int.Parse(savedIndexList[i]));
         }
 
-        return opponnetIndexes;
+        return opponentIndexes;
     }
 }

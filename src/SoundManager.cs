@@ -187,13 +187,13 @@ public class SoundManager : MonoBehaviour {
 		instance.StopMusic(nameBgAudio, instance.musics, instance.bgAudio);
 	}
 
-	public static void StopSfx(string nameBgAudio) {
+	public static void StopSfx(string nameSound) {
 		if (instance == null) {
 			Debug.Log ("No SoundManager Found");
 			return;
 		}
 
-		instance.StopMusic(nameBgAudio, instance.sounds, instance.soundFx);
+		instance.StopMusic(nameSound, instance.sounds, instance.soundFx);
 	}
 
 	public static void StopMusic(string nameMusic) {

@@ -369,13 +369,13 @@ public class TweenController : MonoBehaviour
 		}
 		iTween.RotateTo(oppCar.carBody.body_FrontPivot.gameObject, iTween.Hash("x", 0f, "delay", 0.3f, "easetype", iTween.EaseType.easeOutExpo, "islocal", true, "space", Space.Self, "time", 0.7f, "name", "rotateToNormal" + oppCar.carBody.gameObject.name));
 	}
-	public void stopOppMovement(OppCar oppCar, bool instanStop = false)
+	public void stopOppMovement(OppCar oppCar, bool instantStop = false)
 	{
 		if(!oppCar.carPos.isRunning)		return;
 		oppCar.carPos.isRunning = false;
 		oppCar.carPos.allowMove = false;	
 		// An instant stop zeroes the ramp, which also skips the braking dip below.
-		if(instanStop)	oppCar.carStartLerp = 0;
+		if(instantStop)	oppCar.carStartLerp = 0;
 		iTween.Stop(oppCar.carBody.body_FrontPivot.gameObject);
 
 		if(oppCar.carStartLerp > 0.5f){
@@ -638,19 +638,19 @@ public class TweenController : MonoBehaviour
 			targetPos.airTime += Time.deltaTime;
 		}
 
-		// AngleDir returns exact 1, -1 or 0, so the Equals checks below always match one branch.
+		// AngleDir returns exact 1, -1 or 0, so the checks below always match one branch.
 		float localTurnDir = AngleDir(target.transform.forward, lookAtPoint - target.transform.position, target.transform.up, ref turnAmount);
 		
 		
-		if(0f.Equals(localTurnDir))
+		if(localTurnDir == 0f)
 		{
 			targetTurnDir = 0;
 		}
-		else if(1f.Equals(localTurnDir))
+		else if(localTurnDir == 1f)
 		{
 			targetTurnDir = 1;
 		}
-		else if((-1f).Equals(localTurnDir))
+		else if(localTurnDir == -1f)
 		{
 			targetTurnDir = -1;
 		}
@@ -742,9 +742,9 @@ public class TweenController : MonoBehaviour
 							driftLerpTime = 1.5f;
 						}
 					}
-					float sl = playerCar.carSpeed + oppCars[i].playerDiffFactor - 1 * oppCars[i].targetPathDiffFactor;
-					sl = sl < 1 ? 1: sl;
-					oppCars[i].carSpeed = Mathf.Lerp(oppCars[i].carSpeed, sl, Time.deltaTime*(driftLerpTime + oppCars[i].pathPercentage/oppCars[i].targetPathPercentage ));	
+					float targetSpeed = playerCar.carSpeed + oppCars[i].playerDiffFactor - 1 * oppCars[i].targetPathDiffFactor;
+					targetSpeed = targetSpeed < 1 ? 1: targetSpeed;
+					oppCars[i].carSpeed = Mathf.Lerp(oppCars[i].carSpeed, targetSpeed, Time.deltaTime*(driftLerpTime + oppCars[i].pathPercentage/oppCars[i].targetPathPercentage ));	
 				}
 	
 				// Once the pacing rival reaches its target, pacing passes to the next rival, the

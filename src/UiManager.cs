@@ -79,7 +79,7 @@ public class UiManager : MonoBehaviour
 	[Space]
 	public GameObject perfectText;
 	public GameObject nearMissText;
-	float textOrginalX;
+	float textOriginalX;
 
 	[Space]
 	public GameObject driftText;
@@ -221,7 +221,7 @@ public class UiManager : MonoBehaviour
 
 		perfectText.SetActive (false);
 		nearMissText.SetActive (false);
-		textOrginalX = perfectText.transform.localPosition.x;
+		textOriginalX = perfectText.transform.localPosition.x;
 
 		startUI.SetActive (true);
 		settingsPanel.SetActive (false);
