@@ -4,7 +4,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-public class MendTests : Harness {
+public class SettingsDriftZonesAndTrapTests : Harness {
 	[Fact]
 	public void SettingsSlideMuteEffectsPauseMusicAndComeBackOnTheNextLaunch () {
 		Assert.Contains ("Audio Play: Bg1", Run ("wait 4", "click Settings"));
