@@ -10,11 +10,11 @@ public class CoinSpawner : MonoBehaviour
     public Transform coinParent;
     public Transform playerCar;
 
-    int i;
+    int frameCounter;
 
     void Start()
     {
-        i = 0;
+        frameCounter = 0;
     }
 
     void LateUpdate()
@@ -25,11 +25,11 @@ public class CoinSpawner : MonoBehaviour
             {
                 // Counting frames, so spacing depends on frame rate: at 60 fps about 8.6 coins a
                 // second.
-                if (i % 7 == 0)
+                if (frameCounter % 7 == 0)
                 {
                     Instantiate(coinPrefab, playerCar.position, coinPrefab.transform.rotation).transform.parent = coinParent;
                 }
-                i++;
+                frameCounter++;
             }
         }
     }

@@ -218,11 +218,11 @@ public class OpponentsNameScript : MonoBehaviour {
     public static void shuffleOpponentIndexes(int oppLength)
     {
         int[] indexes = new int[oppLength];
-        int flag = 0;
+        int rejected = 0;
         string forStoring = "";
         for (int i = 0; i < oppLength; i++)
         {
-            flag = 0;
+            rejected = 0;
 
             // 164 is a fixed upper bound, not opponentNames.Count.
             indexes[i] = Random.Range(0, 164);
@@ -231,18 +231,18 @@ public class OpponentsNameScript : MonoBehaviour {
             {
                 if (indexes[i] == indexes[j] || indexes[i] % (oppLength + 1) == indexes[j] % (oppLength + 1) || indexes[i] % (oppLength + 1) == PlayerPrefs.GetInt("SelectedFlag") - 1)
                 {
-                    flag = 1;
+                    rejected = 1;
                     break;
                 }
             }
 
             if (i == 0 && indexes[i] % (oppLength + 1) == PlayerPrefs.GetInt("SelectedFlag") - 1)
             {
-                flag = 1;
+                rejected = 1;
 
             }
 
-            if (flag == 1)
+            if (rejected == 1)
             {
                 // Retries the same slot; oppLength + 1 remainders leave one free for each slot.
                 i--;

@@ -20,7 +20,7 @@ public class RankPalleteScript : MonoBehaviour{
 	}
 
 	public PlayerTime[] racerRankPallete;
-    private int i;
+    private int rowIndex;
 
     public Color wincolor;
 
@@ -28,7 +28,7 @@ public class RankPalleteScript : MonoBehaviour{
 
     void Awake(){
     	instance = this;
-		i = 0;
+		rowIndex = 0;
 		for(int k=0 ;k<racerRankPallete.Length;k++){
 			racerRankPallete[k].playerName.text= "--";
 		}
@@ -41,18 +41,18 @@ public class RankPalleteScript : MonoBehaviour{
 	/// Calls beyond the number of rows are ignored.
 	/// </summary>
 	public void postRank(bool isPlayer, bool winColor){
-		if(i < racerRankPallete.Length){
+		if(rowIndex < racerRankPallete.Length){
 			if(isPlayer){
 				print("isPlayer " + UiManager.playerRank);
-				racerRankPallete[i].playerName.text= "You";
-				racerRankPallete[i].playerName.color = winColor ? Color.green : Color.red;
+				racerRankPallete[rowIndex].playerName.text= "You";
+				racerRankPallete[rowIndex].playerName.color = winColor ? Color.green : Color.red;
 			}else{
-				if(i < RankingManager.instance.raceCars.Count){
+				if(rowIndex < RankingManager.instance.raceCars.Count){
 					// Opponents get a random display name, not the car's own name.
-					racerRankPallete[i].playerName.text = OpponentsNameScript.getRandomName();
+					racerRankPallete[rowIndex].playerName.text = OpponentsNameScript.getRandomName();
 				}
 			}
-			i++;
+			rowIndex++;
 		} 
 	}
 }

@@ -15,7 +15,7 @@ public class SlowMotion : MonoBehaviour{
 	public float speed  = 0.01f;
 	public float duration = 1f;
 
-	private bool flag;
+	private bool slowedDown;
 	// Use this for initialization
 	void Start () {
 	}
@@ -27,10 +27,10 @@ public class SlowMotion : MonoBehaviour{
 
 	void OnTriggerEnter(Collider other)
 	{
-		// flag is never reset, so each trigger slows time only once.
-		if (other.tag=="Player" && flag==false )
+		// slowedDown is never reset, so each trigger slows time only once.
+		if (other.tag=="Player" && slowedDown==false )
 		{
-		   flag = true;
+		   slowedDown = true;
 			StartCoroutine (ChangeTimeScale());
 		}
 	}
